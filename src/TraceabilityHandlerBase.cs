@@ -70,5 +70,5 @@ internal abstract class TraceabilityHandlerBase
     /// </summary>
     /// <param name="commManager">Communication manager</param>
     /// <param name="node">Node</param>
-    abstract internal void RetrieveTraceabilityFromNode(ICommunicationManager commManager, NetworkNode node);
+    abstract internal void ReadTraceabilityLog(ICommunicationManager commManager, NetworkNode node);
 }

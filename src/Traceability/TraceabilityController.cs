@@ -36,7 +36,7 @@ namespace Traceability
                 // An unsupported device still raises SessionStarted, with the mode the caller
                 // asked for and the success flag set to true, so listeners are always told the
                 // outcome.
-                RaiseSessionStartedEvent(verifySessionData ? TraceabilitySessionMode.Verify : TraceabilitySessionMode.Start, true);
+                RaiseSessionStartedEvent(verifySessionData ? TraceabilitySessionMode.SessionDataVerification : TraceabilitySessionMode.SessionStarting, true);
                 return;
             }
 

@@ -62,5 +62,13 @@ namespace Traceability
                 return ResourceManager.GetString("GenericErrorMessage", resourceCulture);
             }
         }
+
+        internal static string RegularOrderInformationFormat
+        {
+            get
+            {
+                return ResourceManager.GetString("RegularOrderInformationFormat", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,19 @@
+using Traceability;
+using Xunit;
+
+public class OrderInformationTests
+{
+    [Theory]
+    [InlineData(5, "1234-5")]
+    [InlineData(0, "1234")]
+    public void RegularOrderInformation_ShowsSubOrderOnlyWhenSet(int subOrderId, string expected)
+    {
+        Assert.Equal(expected, new RegularOrderInformation(1234, subOrderId, true).ToString());
+    }
+
+    [Fact]
+    public void AlphabeticOrderInformation_ShowsUpperCasePrefixAndOrderId()
+    {
+        Assert.Equal("C42", new AlphabeticOrderInformation(42, "c").ToString());
+    }
+}
