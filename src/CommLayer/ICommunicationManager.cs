@@ -1,4 +1,5 @@
 using CommLayerInterface;
+using FeaturesHandler;
 using NetworkLayout;
 
 namespace CommLayer
@@ -15,5 +16,16 @@ namespace CommLayer
         /// "Select network node" dialog.
         /// </summary>
         NodeLayout GetNetworkLayout(CommType commType);
+
+        /// <summary>
+        /// Reads the traceability log of the device at the node; null when no device answers there.
+        /// </summary>
+        TraceabilityData ReadTraceabilityLog(NetworkNode node);
+
+        /// <summary>
+        /// Writes one record to the traceability log of the device at the node; false when no device
+        /// answers there.
+        /// </summary>
+        bool WriteTraceabilityRecord(NetworkNode node, TraceabilityRecord record);
     }
 }
