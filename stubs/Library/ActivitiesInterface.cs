@@ -35,16 +35,39 @@ namespace ActivitiesInterface
         {
         }
 
+        /// <summary>
+        /// Raised when the activity finishes done.
+        /// </summary>
+        public event EventHandler Done;
+
+        /// <summary>
+        /// Raised when the activity finishes unsuccessfully.
+        /// </summary>
+        public event EventHandler FinishedUnsuccessfully;
+
         public abstract string Name { get; }
+
+        /// <summary>
+        /// The host's start: resets the activity, then lets it begin its work.
+        /// </summary>
+        public void Start()
+        {
+            ResetActivity();
+            Execute();
+        }
 
         protected abstract void ResetActivity();
 
+        protected abstract void Execute();
+
         protected void InvokeDone(SuccessPurpose purpose)
         {
+            Done?.Invoke(this, EventArgs.Empty);
         }
 
         protected void FinishAsUnsuccessful()
         {
+            FinishedUnsuccessfully?.Invoke(this, EventArgs.Empty);
         }
     }
 }

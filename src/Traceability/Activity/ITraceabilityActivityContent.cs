@@ -1,4 +1,6 @@
 using ActivitiesInterface;
+using CommLayer;
+using DeviceLayerInterface;
 
 namespace Traceability.Activity
 {
@@ -7,6 +9,15 @@ namespace Traceability.Activity
     /// </summary>
     public interface ITraceabilityActivityContent : IActivityContent
     {
+        ICommunicationManager CommunicationManager { get; }
+
+        /// <summary>
+        /// Null means the node selected in the network layout.
+        /// </summary>
+        IDevice Device { get; }
+
+        TraceabilityProgrammerType ProgrammerType { get; }
+        bool VerifySessionData { get; }
     }
 
     public enum TraceabilityActivityStep

@@ -22,6 +22,13 @@ namespace Traceability.Activity
            _activityContent.SetCurrentStep(Enum.GetName(typeof(TraceabilityActivityStep), TraceabilityActivityStep.StartTraceabilitySession));
         }
 
+        protected override void Execute()
+        {
+            _traceabilityController = new TraceabilityController(_activityContent.CommunicationManager);
+            _traceabilityController.SessionStarted += TraceabilityControllerStarted;
+            _traceabilityController.StartSession(_activityContent.Device, _activityContent.ProgrammerType, _activityContent.VerifySessionData);
+        }
+
         void TraceabilityControllerStarted(object sender, TraceabilitySessionEventArgs args)
         {
             // Unsubscribes first so a repeated event cannot finish the activity twice.
