@@ -12,8 +12,9 @@ public class OrderInformationTests
     }
 
     [Fact]
-    public void AlphabeticOrderInformation_ShowsUpperCasePrefixAndOrderId()
+    public void AlphabeticAndExpertOrderInformation_ShowUpperCasePrefixAndOrderId()
     {
         Assert.Equal("C42", new AlphabeticOrderInformation(42, "c").ToString());
+        Assert.Equal("E42", new ExpertOrderInformation(42, "e").ToString());
     }
 }

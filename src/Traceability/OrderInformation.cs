@@ -52,9 +52,8 @@ namespace Traceability
 
         public override string ToString()
         {
-            // This formats with GenericErrorMessage rather than the prefix form from the base
-            // class, so the prefix is not shown for expert orders.
-            return string.Format(TraceabilityStrings.GenericErrorMessage, OrderId);
+            // Expert orders are shown in the prefix form of the base class.
+            return base.ToString();
         }
     }
 
