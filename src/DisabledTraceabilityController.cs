@@ -4,6 +4,7 @@ using System;
 using CommLayer;
 using NetworkLayout;
 using Utility;
+using Traceability;
 
 /// <summary>
 /// Used when traceability is turned off: operations report success at once without talking to the
@@ -11,17 +12,17 @@ using Utility;
 /// </summary>
 class DisabledTraceabilityController : TraceabilityHandlerBase
 {
-	internal override global::Traceability.TraceabilityFormData FormData
+	internal override TraceabilityFormData FormData
 	{
 		// Unlike the null controller, callers get null here and must handle it.
 		get { return null; }
 	}
 
-	internal override void ProgramDevice(ICommunicationManager commManager, NetworkNode node, global::Traceability.TraceabilityProgrammerType programmerType, global::Traceability.TraceabilityInterfaceType interfaceType, SimpleVersion programmerVersion, String orderString, Boolean verifySessionData)
+	internal override void ProgramDevice(ICommunicationManager commManager, NetworkNode node, TraceabilityProgrammerType programmerType, TraceabilityInterfaceType interfaceType, SimpleVersion programmerVersion, String orderString, Boolean verifySessionData)
 	{
 		// Reports the mode the caller asked for so callers follow the same path as with a real
 		// session.
-		OnSessionStarted(verifySessionData ? global::Traceability.TraceabilitySessionMode.SessionDataVerification : global::Traceability.TraceabilitySessionMode.SessionStarting, true);
+		OnSessionStarted(verifySessionData ? TraceabilitySessionMode.SessionDataVerification : TraceabilitySessionMode.SessionStarting, true);
 	}
 
 	internal override void ReadTraceabilityLog(ICommunicationManager commManager, NetworkNode node)

@@ -5,6 +5,7 @@ using System.Linq;
 using CommLayer;
 using NetworkLayout;
 using Utility;
+using Traceability;
 
 /// <summary>
 /// Runs one traceability session or log read per call through a fresh facade, forwarding the
@@ -24,12 +25,12 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 	private Boolean _reversedSearch;
 	private Boolean _verifySessionData;
 
-	internal override global::Traceability.TraceabilityFormData FormData
+	internal override TraceabilityFormData FormData
 	{
 		get { return ConvertToFormData(_facade.TraceabilityData); }
 	}
 
-	internal override void ProgramDevice(ICommunicationManager commManager, NetworkNode node, global::Traceability.TraceabilityProgrammerType programmerType, global::Traceability.TraceabilityInterfaceType interfaceType, SimpleVersion programmerVersion, String orderString, Boolean verifySessionData)
+	internal override void ProgramDevice(ICommunicationManager commManager, NetworkNode node, TraceabilityProgrammerType programmerType, TraceabilityInterfaceType interfaceType, SimpleVersion programmerVersion, String orderString, Boolean verifySessionData)
 	{
 		_verifySessionData = verifySessionData;
 
@@ -73,7 +74,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 		if (_verifySessionData)
 			VerifySessionData();
 		else
-			OnSessionStarted(global::Traceability.TraceabilitySessionMode.SessionStarting, traceabilityEventArgs.Success);
+			OnSessionStarted(TraceabilitySessionMode.SessionStarting, traceabilityEventArgs.Success);
 	}
 
 	private void OnFacadeLogRead(object sender, TraceabilityEventArgs traceabilityEventArgs)
@@ -93,7 +94,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 	private void OnSessionDataVerified(Object sender, TraceabilityEventArgs traceabilityEventArgs)
 	{
 		_facade.SessionDataVerified -= OnSessionDataVerified;
-		OnSessionStarted(global::Traceability.TraceabilitySessionMode.SessionDataVerification, traceabilityEventArgs.Success);
+		OnSessionStarted(TraceabilitySessionMode.SessionDataVerification, traceabilityEventArgs.Success);
 	}
 
 	/// <summary>
@@ -101,23 +102,23 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 	/// programmer id means an unknown configuration, anything else is a known session with decoded
 	/// order details.
 	/// </summary>
-	private global::Traceability.TraceabilityFormData ConvertToFormData(TraceabilityData data)
+	private TraceabilityFormData ConvertToFormData(TraceabilityData data)
 	{
-		global::Traceability.TraceabilityFormData traceabilityFormData = new global::Traceability.TraceabilityFormData();
+		TraceabilityFormData traceabilityFormData = new TraceabilityFormData();
 		traceabilityFormData.SessionCount = data.SessionCount;
 		traceabilityFormData.LastUnknownConfigurationTimeStamp = data.InternalTimeCode;
 
 		foreach (TraceabilityRecord traceabilityRecord in data.TraceabilityRecords)
 		{
-			global::Traceability.TraceabilityFormRecord traceabilityFormRecord;
+			TraceabilityFormRecord traceabilityFormRecord;
 
 			// Checked before the programmer id, so a slot with timestamp 0 is empty whatever its
 			// other fields hold.
 			if (traceabilityRecord.SessionTimeStamp == 0)
-				traceabilityFormRecord = new global::Traceability.TraceabilityEmptyRecord();
+				traceabilityFormRecord = new TraceabilityEmptyRecord();
 			else if (traceabilityRecord.ProgrammerId == 0)
 			{
-				var traceabilityUnknownRecord = new global::Traceability.TraceabilityUnknownRecord();
+				var traceabilityUnknownRecord = new TraceabilityUnknownRecord();
 
 				// Unlike the known case, the raw timestamp is kept without conversion through
 				// FromTimeStamp.
@@ -128,7 +129,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 			}
 			else
 			{
-				var traceabilityKnownRecord = new global::Traceability.TraceabilityKnownRecord();
+				var traceabilityKnownRecord = new TraceabilityKnownRecord();
 
 				if (OrderIdCodec.IsAlphabeticUserId(traceabilityRecord.UserId))
 				{
@@ -138,7 +139,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 				else
 				{
 					OrderIdCodec.SplitUserId(traceabilityRecord.UserId, out var part, out var serial, out var visualizationMode);
-					traceabilityKnownRecord.OrderInformation = new global::Traceability.RegularOrderInformation(part, serial, visualizationMode);
+					traceabilityKnownRecord.OrderInformation = new RegularOrderInformation(part, serial, visualizationMode);
 				}
 
 				traceabilityKnownRecord.InterfaceType = ToInterfaceType(traceabilityRecord.InterfaceId);
@@ -154,34 +155,34 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 
 		// Trailing empty slots are dropped, but empty slots between real records stay so positions
 		// are kept; a log of only empty slots yields an empty list.
-		while (traceabilityFormData.TraceabilityRecords.Any() && traceabilityFormData.TraceabilityRecords.Last() is global::Traceability.TraceabilityEmptyRecord)
+		while (traceabilityFormData.TraceabilityRecords.Any() && traceabilityFormData.TraceabilityRecords.Last() is TraceabilityEmptyRecord)
 			traceabilityFormData.TraceabilityRecords.Remove(traceabilityFormData.TraceabilityRecords.Last());
 
 		return traceabilityFormData;
 	}
 
-	private global::Traceability.AlphabeticOrderInformation CreateAlphabeticOrderInformation(Int64 orderId, String alphabeticPrefix)
+	private AlphabeticOrderInformation CreateAlphabeticOrderInformation(Int64 orderId, String alphabeticPrefix)
 	{
 		if (alphabeticPrefix == ResourceStrings.bw(30646))
-			return new global::Traceability.ExpertOrderInformation(orderId, alphabeticPrefix);
+			return new ExpertOrderInformation(orderId, alphabeticPrefix);
 
-		return new global::Traceability.AlphabeticOrderInformation(orderId, alphabeticPrefix);
+		return new AlphabeticOrderInformation(orderId, alphabeticPrefix);
 	}
 
-	private global::Traceability.TraceabilityProgrammerType ToProgrammerType(Int32 programmerId)
+	private TraceabilityProgrammerType ToProgrammerType(Int32 programmerId)
 	{
 		// Ids outside 0..ca(2) map to Unknown rather than casting to an undefined enum value.
 		if (programmerId < 0 || programmerId > ConfigValues.ca(2))
-			return global::Traceability.TraceabilityProgrammerType.Unknown;
+			return TraceabilityProgrammerType.Unknown;
 
-		return (global::Traceability.TraceabilityProgrammerType)programmerId;
+		return (TraceabilityProgrammerType)programmerId;
 	}
-	private global::Traceability.TraceabilityInterfaceType ToInterfaceType(Int32 interfaceId)
+	private TraceabilityInterfaceType ToInterfaceType(Int32 interfaceId)
 	{
 		if (interfaceId < 0 || interfaceId > ConfigValues.ca(2))
-			return global::Traceability.TraceabilityInterfaceType.Unknown;
+			return TraceabilityInterfaceType.Unknown;
 
-		return (global::Traceability.TraceabilityInterfaceType)interfaceId;
+		return (TraceabilityInterfaceType)interfaceId;
 	}
 
 	/// <summary>
@@ -207,7 +208,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 		return result;
 	}
 
-	private Boolean IsReversedSearch(global::Traceability.TraceabilityProgrammerType programmerType)
+	private Boolean IsReversedSearch(TraceabilityProgrammerType programmerType)
 	{
 		// Every programmer type except the one matching ca(3) searches in reverse during
 		// verification.
