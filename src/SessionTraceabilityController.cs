@@ -138,8 +138,8 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 				}
 				else
 				{
-					OrderIdCodec.SplitUserId(traceabilityRecord.UserId, out var part, out var serial, out var visualizationMode);
-					traceabilityKnownRecord.OrderInformation = new RegularOrderInformation(part, serial, visualizationMode);
+					OrderIdCodec.SplitUserId(traceabilityRecord.UserId, out var orderId, out var subOrderId, out var validOrderIds);
+					traceabilityKnownRecord.OrderInformation = new RegularOrderInformation(orderId, subOrderId, validOrderIds);
 				}
 
 				traceabilityKnownRecord.InterfaceType = ToInterfaceType(traceabilityRecord.InterfaceId);
@@ -187,7 +187,7 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 
 	/// <summary>
 	/// Order strings with an alphabetic prefix are stored as prefix plus numeric suffix; others are
-	/// split into part and serial and composed into one number.
+	/// split into order id and sub-order id and composed into one number.
 	/// </summary>
 	private Int64 ToUserId(String orderString)
 	{
@@ -195,9 +195,9 @@ class SessionTraceabilityController : TraceabilityHandlerBase
 
 		if (!OrderIdCodec.ParseAlphabeticPrefix(orderString, out String prefix))
 		{
-			OrderIdCodec.ParseOrderString(orderString, out Int64 part, out Int32 serial);
+			OrderIdCodec.ParseOrderString(orderString, out Int64 orderId, out Int32 subOrderId);
 
-			result = OrderIdCodec.ComposeOrderNumber(part, serial);
+			result = OrderIdCodec.ComposeOrderNumber(orderId, subOrderId);
 		}
 		else
 		{
