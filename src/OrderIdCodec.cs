@@ -150,7 +150,7 @@ internal static class OrderIdCodec
         var prefixChar = System.Text.Encoding.ASCII.GetBytes(prefix.ToCharArray())[0];
         // Letter index: 'a' gives 0, 'c' gives 2, so order 42 with prefix "c" becomes
         // 1000000000000 + 2000000 + 42 = 1000002000042.
-        var letterPart = prefixChar - 97;
+        var letterPart = prefixChar - ASCII_LOWER_CASE_A_VALUE;
 
         return MIN_ALPHABETIC_USER_ID + MAX_USER_ID_FOREACH_LETTER * letterPart + orderId;
     }
@@ -169,7 +169,7 @@ internal static class OrderIdCodec
         subOrderId = (int)(userId - 100 * orderId);
         // Out of range ids still produce split values; callers must check this flag before using
         // them.
-        validOrderIds = (userId < 0 || userId > MAX_USER_ID) ? false : true;
+        validOrderIds = userId >= 0 && userId <= MAX_USER_ID;
     }
 
     /// <summary>
@@ -202,36 +202,33 @@ internal static class OrderIdCodec
     /// <returns>True if userId is an alphabetic user id</returns>
     internal static bool IsAlphabeticUserId(long userId)
     {
-        // Upper bound is exclusive, so this equals MAX_ALPHABETIC_USER_ID minus one: 26 letter
-        // blocks of one million.
-        return (userId >= MIN_ALPHABETIC_USER_ID && userId < (MIN_ALPHABETIC_USER_ID + MAX_USER_ID_FOREACH_LETTER * 26));
+        // Upper bound is exclusive: 26 letter blocks of one million.
+        return (userId >= MIN_ALPHABETIC_USER_ID && userId < MAX_ALPHABETIC_USER_ID);
     }
 
     /// <summary>
     /// Converts DateTime to returned Timestamp format
     /// </summary>
-    /// <param NAME="time">DateTime instance</param>
+    /// <param name="time">DateTime instance</param>
     /// <returns>Long Timestamp value</returns>
     internal static long ToTimeStamp(DateTime time)
     {
         // Whole minutes since year 1 UTC; seconds are truncated, so a round trip loses sub-minute
         // precision.
         var timeOrigin = new DateTime(0001, 01, 01, 0, 0, 0, DateTimeKind.Utc);
-        var tsTimetemp = time.ToUniversalTime() - timeOrigin;
-        return (long)tsTimetemp.TotalMinutes;
+        return (long)(time.ToUniversalTime() - timeOrigin).TotalMinutes;
     }
 
     /// <summary>
     /// Converts Returned timestamp format to DateTime
     /// </summary>
-    /// <param NAME="timeStamp">long Timestamp value</param>
+    /// <param name="timeStamp">long Timestamp value</param>
     /// <returns>DateTime instance</returns>
     internal static DateTime FromTimeStamp(long timeStamp)
     {
         var timeOrigin = new DateTime(0001, 01, 01, 0, 0, 0, 0, DateTimeKind.Utc);
-        var temp = timeOrigin.AddMinutes(timeStamp);
         // Stored values are UTC-based; the result is converted back to local time for display.
-        return temp.ToLocalTime();
+        return timeOrigin.AddMinutes(timeStamp).ToLocalTime();
     }
 
     private static string RemoveNonNumericCharacters(string s)
